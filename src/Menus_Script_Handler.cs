@@ -304,8 +304,8 @@ public class Menus_Script_Handler : MonoBehaviour {
 	{
 		#region Android_Back_Button
 
-		// Outside level selection, back asks for the exit ad; inside it, back moves up one screen.
-		if (!inLevelSelection)
+		// On the main menu, back asks for the exit ad; in level or plane selection, back moves up one screen.
+		if (!inLevelSelection && !inPlaneSelection)
 		{
 			if(Input.GetKeyDown(KeyCode.Escape))
 			{
@@ -484,10 +484,10 @@ public class Menus_Script_Handler : MonoBehaviour {
 
 	public void levelCheck()
 	{
-		// Enables buttons 0 to unlockLevel-1; a stored count larger than the level array would
-		// index past its end. Buttons are only ever enabled here, never turned off.
+		// Enables buttons 0 to unlockLevel-1, up to the last button. Buttons are only ever enabled
+		// here, never turned off.
 		playerPrefUnlockValue = PlayerPrefs.GetInt ("unlockLevel", 1);
-		for (int i = 0; i < playerPrefUnlockValue; i++) {
+		for (int i = 0; i < playerPrefUnlockValue && i < level.Length; i++) {
 			level[i].GetComponent<Button>().interactable=true;
 
 		}
@@ -527,6 +527,9 @@ public class Menus_Script_Handler : MonoBehaviour {
 
 			if (PlayerPrefs.GetString("unlockedPlane_4")== "yes")
 				planeLocked[3].transform.GetChild(0).gameObject.SetActive(false);
+
+			if (PlayerPrefs.GetString("unlockedPlane_5")== "yes")
+				planeLocked[4].transform.GetChild(0).gameObject.SetActive(false);
 
 		 }
 	}

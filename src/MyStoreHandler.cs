@@ -75,7 +75,7 @@ public class MyStoreHandler : MonoBehaviour,IGSSInAppPurchases{
         {
             setTotalCoins(getTotalCoins() - costOfProduct[productNumber]);
             Menus_Script_Handler.msh.notEnoughCoins.SetActive(true);
-            Menus_Script_Handler.msh.notEnoughCoins.transform.GetChild(1).GetComponent<Text>().text = "You have sucessfully unlocked " + Menus_Script_Handler.msh.allPlanes[productNumber].gameObject.name + " Do you want to use it now?";
+            Menus_Script_Handler.msh.notEnoughCoins.transform.GetChild(1).GetComponent<Text>().text = "You have sucessfully unlocked " + Menus_Script_Handler.msh.allPlanes[productNumber + 1].gameObject.name + " Do you want to use it now?";
             Menus_Script_Handler.msh.loadStore = false;
             if (productNumber == 0)
             {
