@@ -110,9 +110,8 @@ public class ParkingHandler : MonoBehaviour
 
                 }
             }
-        }
-        else if (IsReverse)
-        {
+            else if (IsReverse)
+            {
             if (BackTrigger.GetComponent<CheckingTrigger>().isTrigger == true)
             {
                 if (other.gameObject.GetComponent<ParkingTrigger>().BackTrigger == true)
@@ -129,6 +128,7 @@ public class ParkingHandler : MonoBehaviour
                             ParkingImage.transform.parent.gameObject.SetActive(false);
                             ParkingImage.GetComponent<Image>().enabled = false;
                             Notification_text.text = "Now take camper trailor to the Forest";
+                            StartCoroutine(Delay_ToDisAbleText());
 
                         }
                     }
@@ -137,9 +137,10 @@ public class ParkingHandler : MonoBehaviour
                 else if (other.gameObject.GetComponent<ParkingTrigger>().FrontTrigger == true)
                 {
                     Notification_text.text = "Wrong Parking";
+                    StartCoroutine(Delay_ToDisAbleText());
                 }
             }
-
+            }
         }
 
 

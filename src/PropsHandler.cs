@@ -1,4 +1,5 @@
 using UnityEngine;
+using SWS;
 
 public class PropsHandler : MonoBehaviour {
 
@@ -16,6 +17,7 @@ public class PropsHandler : MonoBehaviour {
 
     public void moveplane()
     {
+        npcplane.GetComponent<splineMove>().enabled = true;
     }
 
     private void OnTriggerEnter(Collider other)
