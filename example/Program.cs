@@ -107,7 +107,7 @@ public static class Program
     // The inspector: a field or property of a component.
     static void Set(GameObject o, string componentName, string memberName, string value)
     {
-        var c = (componentName == "Transform" ? o.transform : o.components.FirstOrDefault(c => c.GetType().Name == componentName)) ?? throw new ArgumentException("no component " + componentName);
+        var c = o.components.Prepend(o.transform).FirstOrDefault(c => c.GetType().Name == componentName) ?? throw new ArgumentException("no component " + componentName);
         var field = c.GetType().GetField(memberName, members);
         var property = c.GetType().GetProperty(memberName, members);
         if (field != null) field.SetValue(c, Parse(value, field.FieldType));
