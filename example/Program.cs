@@ -48,7 +48,7 @@ public static class Program
                 case "wait": for (int i = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) / 0.02f); i > 0; i--) Step(); break;
                 case "enter": Touch(Find(w[1]), Find(w[2]), "OnTriggerEnter"); break;
                 case "exit": Touch(Find(w[1]), Find(w[2]), "OnTriggerExit"); break;
-                case "send": Find(w[1]).SendMessage(w[2]); break;
+                case "send": if (Find(w[1]).GetComponent<MeshRenderer>()?.enabled != false) Find(w[1]).SendMessage(w[2]); break;
                 case "activate": Find(w[1]).SetActive(true); break;
                 case "deactivate": Find(w[1]).SetActive(false); break;
                 case "set": Set(Find(w[1]), w[2], w[3], string.Join(" ", w.Skip(4))); break;
@@ -131,7 +131,7 @@ public static class Program
                 Button b => b.interactable ? "(button)" : "(button, not interactable)",
                 Image i => $"(image{(i.enabled ? "" : " hidden")}, filled {i.fillAmount:0.000})",
                 Slider s => $"(slider {s.value})",
-                MeshRenderer m => m.enabled ? null : "(mesh hidden)",
+                MeshRenderer m => m.enabled && !m.forceRenderingOff ? null : "(mesh hidden)",
                 Animator a => string.Join(" ", a.bools.Where(b => b.Value).Select(b => "(" + b.Key + ")")),
                 AudioSource a => a.isPlaying ? $"(playing {a.clip.name}, volume {a.volume})" : null,
                 Boat b => b.enabled ? "(boat physics on)" : "(boat physics off)",

@@ -135,10 +135,10 @@ public class MyStoreHandler : MonoBehaviour,IGSSInAppPurchases{
     {
         if (Menus_Script_Handler.msh.inMyStoreRewardedAds)
         {
+            myStoreInstance.setTotalCoins(myStoreInstance.getTotalCoins() + 200);
+            Menus_Script_Handler.msh.planeSelection_Coins.text = myStoreInstance.getTotalCoins().ToString();
+            Menus_Script_Handler.msh.totalCoinsEarned_text.text = myStoreInstance.getTotalCoins().ToString();
         }
-        myStoreInstance.setTotalCoins(myStoreInstance.getTotalCoins() + 200);
-        Menus_Script_Handler.msh.planeSelection_Coins.text = myStoreInstance.getTotalCoins().ToString();
-        Menus_Script_Handler.msh.totalCoinsEarned_text.text = myStoreInstance.getTotalCoins().ToString();
         Menus_Script_Handler.msh.inMyStoreRewardedAds = false;
     }
     #endregion

@@ -7,12 +7,12 @@ public class ObjectvisibleInvisible : MonoBehaviour {
     {
         this.enabled = false;
         print("calllllll");
-        gameObject.GetComponent<MeshRenderer>().enabled = false;
+        gameObject.GetComponent<MeshRenderer>().forceRenderingOff = true;
     }
     void OnBecameVisible()
     {
         this.enabled = true;
         print("calllllll222");
-        gameObject.GetComponent<MeshRenderer>().enabled = true;
+        gameObject.GetComponent<MeshRenderer>().forceRenderingOff = false;
     }
 }

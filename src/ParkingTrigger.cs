@@ -33,6 +33,8 @@ public class ParkingTrigger : MonoBehaviour {
         if (other.gameObject.tag == "FrontTrigger")
         {
             once = false;
+            FrontTrigger = false;
+            BackTrigger = false;
         }
     }
 

@@ -6,7 +6,7 @@ public class PropsHandler : MonoBehaviour {
     public GameObject npcplane;
     public static PropsHandler propshandler;
     public GameObject DummyPlanes;
-    private PropsHandler ()
+    private void Awake()
     {
         if(!propshandler)
         {

@@ -103,7 +103,7 @@ namespace UnityEngine
         public bool isKinematic;
     }
 
-    public class MeshRenderer : Behaviour { }
+    public class MeshRenderer : Behaviour { public bool forceRenderingOff; }
 
     public class Animator : Behaviour
     {

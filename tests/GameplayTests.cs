@@ -166,13 +166,16 @@ public class GameplayTests : Play
     }
 
     [Fact]
-    public void The_parking_spot_records_the_first_end_in_and_takes_its_minimap_item_when_it_goes()
+    public void The_parking_spot_records_the_first_end_in_each_time_and_takes_its_minimap_item_when_it_goes()
     {
         StartLevel(7);
         Run("enter BackTrigger ParkingSpot_1", "enter Fronttrigger ParkingSpot_1");
         var spot = Of<ParkingTrigger>("ParkingSpot_1");
         Assert.True(spot.BackTrigger);
         Assert.False(spot.FrontTrigger);
+        Run("exit Fronttrigger ParkingSpot_1", "exit BackTrigger ParkingSpot_1", "enter Fronttrigger ParkingSpot_1", "enter BackTrigger ParkingSpot_1");
+        Assert.True(spot.FrontTrigger);
+        Assert.False(spot.BackTrigger);
         Assert.Contains("Minimap: item of ParkingSpot_1 removed", Run("enter playerbus ParkingSpot_1", "wait 20.5"));
         Assert.True(spot == null);
     }
@@ -217,7 +220,6 @@ public class GameplayTests : Play
     {
         StartLevel(2);
         Assert.Contains("Building (mesh hidden)", Run("send Building OnBecameInvisible", "look"));
-        Run("send Building OnBecameVisible");
-        Assert.True(Of<MeshRenderer>("Building").enabled);
+        Assert.DoesNotContain("Building (mesh hidden)", Run("send Building OnBecameVisible", "look"));
     }
 }
