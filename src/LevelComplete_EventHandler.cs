@@ -14,7 +14,7 @@ public class LevelComplete_EventHandler : MonoBehaviour {
 	private PropsHandler proshand;
 	
 	void Start () {
-		proshand = FindObjectOfType<PropsHandler>().GetComponent<PropsHandler>();
+		proshand = FindObjectOfType<PropsHandler>();
 	}
 
 	void OnTriggerEnter(Collider col)
@@ -26,7 +26,7 @@ public class LevelComplete_EventHandler : MonoBehaviour {
 		{
 			collided = true;
 
-			StartCoroutine(delayedlevelComplete(col.transform.gameObject));
+			StartCoroutine(delayedlevelComplete(col.gameObject));
         } 
 		else if (col.gameObject.tag == "TriggerForPlane")
 		{
@@ -48,7 +48,7 @@ public class LevelComplete_EventHandler : MonoBehaviour {
 			if (GetComponent<Rigidbody>().velocity.sqrMagnitude < 15)
 			{
 				collided = true;
-				StartCoroutine(delayedlevelComplete_Landing(col.transform.gameObject));
+				StartCoroutine(delayedlevelComplete_Landing(col.gameObject));
 			}
 		}
 	}
@@ -58,7 +58,7 @@ public class LevelComplete_EventHandler : MonoBehaviour {
 		Gameplay_Script_Handler.gsh.hide_all_game_play_buttons();
 		// Goals whose name contains "Ring" hide their own mesh; other goals hide the mesh on child
 		// 1. Either way child 0 must hold a SimpleCameraLookAt.
-		if (!temp.transform.gameObject.name.Contains("Ring"))
+		if (!temp.name.Contains("Ring"))
 			temp.transform.GetChild(1).GetComponent<MeshRenderer>().enabled = false;
 		else
 			temp.GetComponent<MeshRenderer>().enabled = false;

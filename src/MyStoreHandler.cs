@@ -43,8 +43,7 @@ public class MyStoreHandler : MonoBehaviour,IGSSInAppPurchases{
     //total coins earned in the game play
     public int getTotalCoins()
     {
-        int temp = PlayerPrefs.GetInt("totalCoins_Earned");
-        return temp;
+        return PlayerPrefs.GetInt("totalCoins_Earned");
     }
     public void setTotalCoins(int temp)
     {
@@ -55,8 +54,7 @@ public class MyStoreHandler : MonoBehaviour,IGSSInAppPurchases{
     // total coins assigned to the level depending in the level complete
     public int assignCoinsPerLevel(int levelNumber)
     {
-        int tempCoins = totalRewardsPerLevel[levelNumber];
-        return tempCoins;
+        return totalRewardsPerLevel[levelNumber];
     }
 
     // check teh total coins available vs the cost of product
@@ -75,7 +73,7 @@ public class MyStoreHandler : MonoBehaviour,IGSSInAppPurchases{
         {
             setTotalCoins(getTotalCoins() - costOfProduct[productNumber]);
             Menus_Script_Handler.msh.notEnoughCoins.SetActive(true);
-            Menus_Script_Handler.msh.notEnoughCoins.transform.GetChild(1).GetComponent<Text>().text = "You have sucessfully unlocked " + Menus_Script_Handler.msh.allPlanes[productNumber + 1].gameObject.name + " Do you want to use it now?";
+            Menus_Script_Handler.msh.notEnoughCoins.transform.GetChild(1).GetComponent<Text>().text = "You have sucessfully unlocked " + Menus_Script_Handler.msh.allPlanes[productNumber + 1].name + " Do you want to use it now?";
             Menus_Script_Handler.msh.loadStore = false;
             if (productNumber == 0)
             {

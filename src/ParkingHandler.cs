@@ -62,7 +62,7 @@ public class ParkingHandler : MonoBehaviour
     {
         if (other.gameObject.tag == "ParkingSpot")
         {
-            ParkingImage.GetComponent<Image>().enabled = true;
+            ParkingImage.enabled = true;
             ParkingImage.fillAmount = 0;
         }
         else if (other.gameObject.tag == "TriggerForPlane")
@@ -86,7 +86,7 @@ public class ParkingHandler : MonoBehaviour
                     else if (ParkingImage.fillAmount >= 1)
                     {
                         ParkingImage.transform.parent.gameObject.SetActive(false);
-                        ParkingImage.GetComponent<Image>().enabled = false;
+                        ParkingImage.enabled = false;
                         if (ispassenger)
                         {
                           
@@ -126,7 +126,7 @@ public class ParkingHandler : MonoBehaviour
                         else if (ParkingImage.fillAmount >= 1)
                         {
                             ParkingImage.transform.parent.gameObject.SetActive(false);
-                            ParkingImage.GetComponent<Image>().enabled = false;
+                            ParkingImage.enabled = false;
                             Notification_text.text = "Now take camper trailor to the Forest";
                             StartCoroutine(Delay_ToDisAbleText());
 

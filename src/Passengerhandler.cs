@@ -86,7 +86,7 @@ public class Passengerhandler : MonoBehaviour {
     {
         Gameplay_Script_Handler.gsh.playerbus.GetComponent<Rigidbody>().isKinematic = false;
         Gameplay_Script_Handler.gsh.show_all_game_play_buttons();
-        puh = FindObjectOfType<ParkingUIHandler>().GetComponent<ParkingUIHandler>();
+        puh = FindObjectOfType<ParkingUIHandler>();
         puh.Vehicle_Controls(true);
     }
 
@@ -105,7 +105,7 @@ public class Passengerhandler : MonoBehaviour {
     }
     void Disablevehicle()
     {
-        puh = FindObjectOfType<ParkingUIHandler>().GetComponent<ParkingUIHandler>();
+        puh = FindObjectOfType<ParkingUIHandler>();
         puh.Vehicle_Controls(false);
     }
 	private void OnDisable()
