@@ -53,33 +53,33 @@ public class LevelComplete_EventHandler : MonoBehaviour {
 		}
 	}
 
-	IEnumerator delayedlevelComplete(GameObject temp)
+	IEnumerator delayedlevelComplete(GameObject goal)
 	{
 		Gameplay_Script_Handler.gsh.hide_all_game_play_buttons();
 		// Goals whose name contains "Ring" hide their own mesh; other goals hide the mesh on child
 		// 1. Either way child 0 must hold a SimpleCameraLookAt.
-		if (!temp.name.Contains("Ring"))
-			temp.transform.GetChild(1).GetComponent<MeshRenderer>().enabled = false;
+		if (!goal.name.Contains("Ring"))
+			goal.transform.GetChild(1).GetComponent<MeshRenderer>().enabled = false;
 		else
-			temp.GetComponent<MeshRenderer>().enabled = false;
+			goal.GetComponent<MeshRenderer>().enabled = false;
 
-		temp.transform.GetChild(0).GetComponent<SimpleCameraLookAt>().target = Gameplay_Script_Handler.gsh.player.transform;
-		temp.transform.GetChild(0).gameObject.SetActive(true);
+		goal.transform.GetChild(0).GetComponent<SimpleCameraLookAt>().target = Gameplay_Script_Handler.gsh.player.transform;
+		goal.transform.GetChild(0).gameObject.SetActive(true);
 		// Places the celebration camera 30 to 69 units ahead on x, since the integer Random.Range
 		// excludes its upper bound.
-		temp.transform.GetChild(0).position = new Vector3(transform.position.x + Random.Range(30, 70), transform.position.y, transform.position.z );
-		temp.transform.GetChild(1).gameObject.SetActive(false);
+		goal.transform.GetChild(0).position = new Vector3(transform.position.x + Random.Range(30, 70), transform.position.y, transform.position.z );
+		goal.transform.GetChild(1).gameObject.SetActive(false);
 		// The 3 second wait lets the camera shot play before the dialog opens.
 		yield return new WaitForSeconds(3f);
 		Gameplay_Script_Handler.gsh.level_complete_dailoug();
 	}
 
-	IEnumerator delayedlevelComplete_Landing(GameObject temp)
+	IEnumerator delayedlevelComplete_Landing(GameObject goal)
 	{
 		Gameplay_Script_Handler.gsh.hide_all_game_play_buttons();
-		temp.GetComponent<MeshRenderer>().enabled = false;
-		temp.transform.GetChild(0).GetComponent<SimpleCameraLookAt>().target = Gameplay_Script_Handler.gsh.player.transform;
-		temp.transform.GetChild(0).gameObject.SetActive(true);
+		goal.GetComponent<MeshRenderer>().enabled = false;
+		goal.transform.GetChild(0).GetComponent<SimpleCameraLookAt>().target = Gameplay_Script_Handler.gsh.player.transform;
+		goal.transform.GetChild(0).gameObject.SetActive(true);
 		yield return new WaitForSeconds(5f);
 		Gameplay_Script_Handler.gsh.level_complete_dailoug();
 	}

@@ -233,12 +233,12 @@ public class Menus_Script_Handler : MonoBehaviour {
         levelCheck();
     }
 	
-	public void privacyPolicy(string temp) 
+	public void privacyPolicy(string url) 
 	{
 		if (SoundManager_Script._instance != null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		Application.OpenURL(temp);
+		Application.OpenURL(url);
 
 
 	}
@@ -328,25 +328,25 @@ public class Menus_Script_Handler : MonoBehaviour {
 		#endregion
 	}
 
-	public void aboutUsDialoug(bool temp)
+	public void aboutUsDialoug(bool show)
 	{
 		if (SoundManager_Script._instance != null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		if (temp)
+		if (show)
 			aboutUs_Dialoug.SetActive(true);
-		else if (!temp)
+		else if (!show)
 			aboutUs_Dialoug.SetActive(false);
 	}
 	
-	public void settingsDialoug(bool temp)
+	public void settingsDialoug(bool show)
 	{
 		if (SoundManager_Script._instance != null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		if (temp)
+		if (show)
 			settings_Dialoug.SetActive(true);
-		else if (!temp)
+		else if (!show)
 			settings_Dialoug.SetActive(false);
 	}
 
@@ -419,14 +419,14 @@ public class Menus_Script_Handler : MonoBehaviour {
         level_selection_initaliztion();
 	}
 
-	public void changeQuality_Settings(int temp)
+	public void changeQuality_Settings(int option)
 	{
 		if (SoundManager_Script._instance != null)
 			SoundManager_Script._instance.buttonClickSound();
 
 			// Options 1, 2 and 3 map to quality levels 1, 3 and 5 and tick the matching checkmark;
 			// any other value changes nothing.
-			switch (temp) {
+			switch (option) {
 		case 1:
 			QualitySettings.SetQualityLevel(1, false);
 			QualitySettings.vSyncCount = 0;
@@ -606,16 +606,16 @@ public class Menus_Script_Handler : MonoBehaviour {
 		        
 	}
 	
-	void turnOnSelectedPlane(int temp)
+	void turnOnSelectedPlane(int planeNumber)
 	{
 		for (int i=0; i<allPlanes.Length; i++)
 		{
 			allPlanes[i].SetActive(false);
 		}
 		
-		// Every plane is hidden first so only the chosen index stays active; temp must be a valid
-		// allPlanes index.
-		allPlanes [temp].SetActive (true);
+		// Every plane is hidden first so only the chosen index stays active; planeNumber must be a
+		// valid allPlanes index.
+		allPlanes [planeNumber].SetActive (true);
 	}
 	
 	public void startPlayingGame()
@@ -673,12 +673,12 @@ public class Menus_Script_Handler : MonoBehaviour {
 	
 
 	
-	public void storeState(bool temp)
+	public void storeState(bool show)
 	{
 		if (SoundManager_Script._instance != null)
 			SoundManager_Script._instance.buttonClickSound();
 
-		if(temp){
+		if(show){
 			store.SetActive(true);
 		}
 		else{

@@ -45,9 +45,9 @@ public class MyStoreHandler : MonoBehaviour,IGSSInAppPurchases{
     {
         return PlayerPrefs.GetInt("totalCoins_Earned");
     }
-    public void setTotalCoins(int temp)
+    public void setTotalCoins(int coins)
     {
-        totalCoins = temp;
+        totalCoins = coins;
         PlayerPrefs.SetInt("totalCoins_Earned", totalCoins);
     }
 
