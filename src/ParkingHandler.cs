@@ -32,7 +32,7 @@ public class ParkingHandler : MonoBehaviour
     int parkin_no;
     private void OnEnable()
     {
-        walkpassenger += new Passengerwalker(ParkingEnabler);
+        walkpassenger += ParkingEnabler;
     }
     // Use this for initialization
     void Start()
@@ -182,6 +182,6 @@ public class ParkingHandler : MonoBehaviour
     }
     private void OnDisable()
     {
-        walkpassenger -= new Passengerwalker(ParkingEnabler);
+        walkpassenger -= ParkingEnabler;
     }
 }

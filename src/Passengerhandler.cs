@@ -13,9 +13,9 @@ public class Passengerhandler : MonoBehaviour {
     private void OnEnable()
     {
        
-        ParkingHandler.walkpassenger +=new ParkingHandler.Passengerwalker(MakePassengersWalk);
-        ParkingHandler.walkpassenger += new ParkingHandler.Passengerwalker(OpenDoors);
-        ParkingHandler.walkpassenger += new ParkingHandler.Passengerwalker(Disablevehicle);
+        ParkingHandler.walkpassenger += MakePassengersWalk;
+        ParkingHandler.walkpassenger += OpenDoors;
+        ParkingHandler.walkpassenger += Disablevehicle;
     }
     // Use this for initialization
     void Start () {
@@ -110,8 +110,8 @@ public class Passengerhandler : MonoBehaviour {
     }
 	private void OnDisable()
 	{
-        ParkingHandler.walkpassenger -= new ParkingHandler.Passengerwalker(MakePassengersWalk);
-        ParkingHandler.walkpassenger -= new ParkingHandler.Passengerwalker(OpenDoors);
-        ParkingHandler.walkpassenger -= new ParkingHandler.Passengerwalker(Disablevehicle);
+        ParkingHandler.walkpassenger -= MakePassengersWalk;
+        ParkingHandler.walkpassenger -= OpenDoors;
+        ParkingHandler.walkpassenger -= Disablevehicle;
     }
 }
